@@ -1,0 +1,425 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Same behaviour as GentlemanVoice with its own clip groups and animators; the lose check here
+/// does not require Character._isLosing, and _cutVoiceAndAnim also stops the lose clips.
+/// </summary>
+public class JerkVoice : MonoBehaviour
+{
+    private AudioSource[] _voiceStart;
+    private AudioSource[] _voiceLose;
+    private AudioSource[] _voiceNewRecord;
+    private AudioSource[] _voiceHello1;
+    private AudioSource[] _voiceHello2;
+    private AudioSource[] _voiceWait;
+    private AudioSource[] _voiceOther;
+    private AudioSource[] _voiceTraining;
+    private AudioSource[] _voiceMarketing;
+    private AudioSource[] _voiceInDay;
+    private AudioSource[] _voiceInNight;
+    private AudioSource[] _voiceLongTime;
+
+    [SerializeField] private Animator _charAnim;
+    [SerializeField] private Animator _nonAnim;
+    [SerializeField] private Animator _muteAnim;
+    [SerializeField] private Animator[] _jerkAnims;
+
+    private Animator _backupCharAnim;
+    private Animator _backupNonAnim;
+
+    private bool _isPlayingVoice = false;
+    private bool _losing = false;
+
+    private void Start()
+    {
+        _isPlayingVoice = false;
+        _backupCharAnim = _charAnim;
+        _backupNonAnim = _nonAnim;
+
+        // Each situation's clips come from the first child holding the given component type; a
+        // missing child throws here, and an empty group fails at its Random.Range index.
+        _voiceStart = GetComponentInChildren<CapsuleCollider2D>().GetComponentsInChildren<AudioSource>();
+        _voiceLose = GetComponentInChildren<BoxCollider2D>().GetComponentsInChildren<AudioSource>();
+        _losing = false;
+        _voiceNewRecord = GetComponentInChildren<PolygonCollider2D>().GetComponentsInChildren<AudioSource>();
+        _voiceHello1 = GetComponentInChildren<CircleCollider2D>().GetComponentsInChildren<AudioSource>();
+        _voiceHello2 = GetComponentInChildren<EdgeCollider2D>().GetComponentsInChildren<AudioSource>();
+        _voiceWait = GetComponentInChildren<BoxCollider>().GetComponentsInChildren<AudioSource>();
+        _voiceOther = GetComponentInChildren<SphereCollider>().GetComponentsInChildren<AudioSource>();
+        _voiceTraining = GetComponentInChildren<CapsuleCollider>().GetComponentsInChildren<AudioSource>();
+        _voiceMarketing = GetComponentInChildren<MeshCollider>().GetComponentsInChildren<AudioSource>();
+        _voiceInDay = GetComponentInChildren<UnityEngine.UI.Image>().GetComponentsInChildren<AudioSource>();
+        _voiceInNight = GetComponentInChildren<SpriteRenderer>().GetComponentsInChildren<AudioSource>();
+        _voiceLongTime = GetComponentInChildren<TerrainCollider>().GetComponentsInChildren<AudioSource>();
+    }
+
+    /// <summary>
+    /// Puts back the animators captured in Start after _randomLose replaces _charAnim, and frees
+    /// the busy flag.
+    /// </summary>
+    public void _gotoBackUpSet()
+    {
+        _charAnim = _backupCharAnim;
+        _nonAnim = _backupNonAnim;
+        _isPlayingVoice = false;
+    }
+
+    public void _randomFirstOfGame()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[0].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            // Random.Range with ints excludes the maximum: 3 clips give 0 to 2, and the same
+            // number drives the "index" animation parameter.
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceStart.Length);
+            // Stop restarts the clip, so the isPlaying check that follows always passes.
+            _voiceStart[_ranIndex].Stop();
+            if (!_voiceStart[_ranIndex].isPlaying)
+            {
+                _voiceStart[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomHello()
+    {
+        if (Manager._firstHello == false)
+        {
+            if (!_isPlayingVoice && Character._isTalking)
+            {
+                _hello1();
+            }
+        }
+        else
+        {
+            // 0 to 5 picks the first hello set and 6 to 9 the second, giving a 60 to 40 split.
+            float _ranIndex = UnityEngine.Random.Range(0, 10);
+            if (_ranIndex <= 5 && !_isPlayingVoice && Character._isTalking)
+            {
+                _hello1();
+            }
+            if (_ranIndex > 5 && !_isPlayingVoice && Character._isTalking)
+            {
+                _hello2();
+            }
+        }
+    }
+
+    private void _hello1()
+    {
+        _charAnim.runtimeAnimatorController = _jerkAnims[3].runtimeAnimatorController;
+        _isPlayingVoice = true;
+        int _ranIndex = UnityEngine.Random.Range(0, _voiceHello1.Length);
+        _voiceHello1[_ranIndex].Stop();
+        if (!_voiceHello1[_ranIndex].isPlaying)
+        {
+            _voiceHello1[_ranIndex].Play();
+        }
+
+        _playAnim(_ranIndex);
+        StartCoroutine(_IE_EndAnimation());
+        // Marks the first hello as done so later hellos can pick either set.
+        PlayerPrefs.SetInt("FirstHello", 1);
+        PlayerPrefs.Save();
+    }
+    private void _hello2()
+    {
+        _charAnim.runtimeAnimatorController = _jerkAnims[4].runtimeAnimatorController;
+        _isPlayingVoice = true;
+        int _ranIndex = UnityEngine.Random.Range(0, _voiceHello2.Length);
+        _voiceHello2[_ranIndex].Stop();
+        if (!_voiceHello2[_ranIndex].isPlaying)
+        {
+            _voiceHello2[_ranIndex].Play();
+        }
+
+        _playAnim(_ranIndex);
+        StartCoroutine(_IE_EndAnimation());
+    }
+
+    /// <summary>
+    /// Interrupts any current line; _losing blocks repeats until _IE_EndAnimation finishes.
+    /// </summary>
+    public void _randomLose()
+    {
+        if (!_losing)
+        {
+            if (!Manager._isLose && Character._isTalking)
+            {
+                _cutVoiceAndAnim();
+                _charAnim.runtimeAnimatorController = _jerkAnims[1].runtimeAnimatorController;
+                _isPlayingVoice = true;
+                _losing = true;
+                // _charAnim now refers to the _jerkAnims[1] animator until _gotoBackUpSet is
+                // called.
+                _charAnim = _jerkAnims[1];
+
+                int _ranIndex = UnityEngine.Random.Range(0, _voiceLose.Length);
+
+                // This second pass also stops the lose clips, so the selected clip always starts
+                // fresh.
+                _cutVoiceAndAnim();
+                if (!_voiceLose[_ranIndex].isPlaying)
+                {
+                    _voiceLose[_ranIndex].Play();
+                }
+
+                _playAnim(_ranIndex);
+
+                StartCoroutine(_IE_EndAnimation());
+
+                Character._isLosing = false;
+            }
+        }
+    }
+
+    public void _newRecord()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _cutVoiceAndAnim();
+            _charAnim.runtimeAnimatorController = _jerkAnims[2].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceNewRecord.Length);
+            _voiceNewRecord[_ranIndex].Stop();
+            if (!_voiceNewRecord[_ranIndex].isPlaying)
+            {
+                _voiceNewRecord[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomWait()
+    {
+        if(!_isPlayingVoice && Character._isTalking)
+        {
+            Debug.Log("wait");
+            _charAnim.runtimeAnimatorController = _jerkAnims[5].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceWait.Length);
+            _voiceWait[_ranIndex].Stop();
+            if (!_voiceWait[_ranIndex].isPlaying)
+            {
+                _voiceWait[_ranIndex].Play();
+            }
+            
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomOther()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[6].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceOther.Length);
+            _voiceOther[_ranIndex].Stop();
+            if (!_voiceOther[_ranIndex].isPlaying)
+            {
+                _voiceOther[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomTraining()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[7].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceTraining.Length);
+            _voiceTraining[_ranIndex].Stop();
+            if (!_voiceTraining[_ranIndex].isPlaying)
+            {
+                _voiceTraining[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomMarketing()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[8].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceMarketing.Length);
+            _voiceMarketing[_ranIndex].Stop();
+            if (!_voiceMarketing[_ranIndex].isPlaying)
+            {
+                _voiceMarketing[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomInDay()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[9].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceInDay.Length);
+            _voiceInDay[_ranIndex].Stop();
+            if (!_voiceInDay[_ranIndex].isPlaying)
+            {
+                _voiceInDay[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomInNight()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[10].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceInNight.Length);
+            _voiceInNight[_ranIndex].Stop();
+            if (!_voiceInNight[_ranIndex].isPlaying)
+            {
+                _voiceInNight[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _randomLongTime()
+    {
+        if (!_isPlayingVoice && Character._isTalking)
+        {
+            _charAnim.runtimeAnimatorController = _jerkAnims[11].runtimeAnimatorController;
+            _isPlayingVoice = true;
+            int _ranIndex = UnityEngine.Random.Range(0, _voiceLongTime.Length);
+            _voiceLongTime[_ranIndex].Stop();
+            if (!_voiceLongTime[_ranIndex].isPlaying)
+            {
+                _voiceLongTime[_ranIndex].Play();
+            }
+
+            _playAnim(_ranIndex);
+            StartCoroutine(_IE_EndAnimation());
+        }
+    }
+
+    public void _playAnim(int _index)
+    {
+        _charAnim.SetInteger("index", _index);
+    }
+
+    /// <summary>
+    /// false silences all clips, applies the mute controller and frees the busy flag; true only
+    /// brings back the neutral controller.
+    /// </summary>
+    public void _setMute(bool _value)
+    {
+        if (_value == false)
+        {
+            _cutVoiceAndAnim();
+            _charAnim.runtimeAnimatorController = _muteAnim.runtimeAnimatorController;
+            _isPlayingVoice = false;
+        }
+        else
+        {
+            _charAnim.runtimeAnimatorController = _nonAnim.runtimeAnimatorController;
+        }
+    }
+
+    /// <summary>
+    /// Stops every clip group, including lose, and shows the neutral controller.
+    /// </summary>
+    public void _cutVoiceAndAnim()
+    {
+        for (int i = 0; i < _voiceHello1.Length; i++)
+        {
+            _voiceHello1[i].Stop();
+        }
+        for (int i = 0; i < _voiceHello2.Length; i++)
+        {
+            _voiceHello2[i].Stop();
+        }
+        for (int i = 0; i < _voiceLose.Length; i++)
+        {
+            _voiceLose[i].Stop();
+        }
+        for (int i = 0; i < _voiceNewRecord.Length; i++)
+        {
+            _voiceNewRecord[i].Stop();
+        }
+        for (int i = 0; i < _voiceOther.Length; i++)
+        {
+            _voiceOther[i].Stop();
+        }
+        for (int i = 0; i < _voiceStart.Length; i++)
+        {
+            _voiceStart[i].Stop();
+        }
+        for (int i = 0; i < _voiceWait.Length; i++)
+        {
+            _voiceWait[i].Stop();
+        }
+        for (int i = 0; i < _voiceTraining.Length; i++)
+        {
+            _voiceTraining[i].Stop();
+        }
+        for (int i = 0; i < _voiceInDay.Length; i++)
+        {
+            _voiceInDay[i].Stop();
+        }
+        for(int i = 0; i < _voiceInNight.Length; i++)
+        {
+            _voiceInNight[i].Stop();
+        }
+        for(int i = 0; i < _voiceLongTime.Length; i++)
+        {
+            _voiceLongTime[i].Stop();
+        }
+        for(int i = 0;i < _voiceMarketing.Length; i++)
+        {
+            _voiceMarketing[i].Stop();
+        }
+
+        _charAnim.runtimeAnimatorController = _nonAnim.runtimeAnimatorController;
+    }
+
+    /// <summary>
+    /// Waits half a second so the animator can leave "idle", then polls each frame until layer 0 is
+    /// back in "idle" before resetting the index and flags.
+    /// </summary>
+    IEnumerator _IE_EndAnimation()
+    {
+        yield return new WaitForSeconds(0.5f);
+        while(!_charAnim.GetCurrentAnimatorStateInfo(0).IsName("idle"))
+        {
+            yield return null;
+        }
+        _charAnim.SetInteger("index", -1);
+        _losing = false;
+        Character._isLosing = false;
+        _isPlayingVoice = false;
+    }
+
+}
