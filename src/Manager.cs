@@ -1014,9 +1014,9 @@ public class Manager : MonoBehaviour
         Vector2 _newBackPos = new Vector2(_tmpCurrentBackground.transform.position.x, _tmpCurrentBackground.transform.position.y - 20);
         GameObject _tmpNewBackground = Instantiate(_backgroundChangerPre, _newBackPos, Quaternion.identity);
         _tmpNewBackground.GetComponentInChildren<BoxCollider2D>().gameObject.GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
-        // The index is raised twice, once for each sprite. If the first increment lands on the
-        // last index, this second increment goes past the end of the array.
-        _backgroundSwitch += 1;
+        // The index is raised twice, once for each sprite; the second step wraps to 0 past the
+        // last index.
+        _backgroundSwitch = (_backgroundSwitch + 1) % _backGroundSprites.Length;
         _tmpNewBackground.GetComponentInChildren<CircleCollider2D>().gameObject.GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
         GameObject _lCrashedB1 = GameObject.Find("passage_1");
         GameObject _lCrashedB2 = GameObject.Find("passage_2");

@@ -128,8 +128,8 @@ public class GameLoopTests : GameTest
         StartRun();
         Run("wait 2.5", "click", "move Character 2.5 0", "wait 0.1");
         Assert.True(Said("play gentleman_lose"));
-        var camera = Obj("Main Camera").transform.position;
+        var camera = Obj("camera").transform.position;
         Run("wait 1");
-        Assert.Equal(camera, Obj("Main Camera").transform.position);
+        Assert.Equal(camera, Obj("camera").transform.position);
     }
 }

@@ -42,6 +42,7 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Obj(string name) => PlayerLoop.Named(name);
     protected static bool Shown(string name) => Obj(name) is GameObject g && g.activeInHierarchy;
+    protected static bool On(string name) => Obj(name).activeSelf;
     protected static string TextOf(string name) => Obj(name).GetComponent<Text>().text;
     protected static int Count(string name) => PlayerLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Count(t => t.name == name);
     protected bool Said(string line) => Printed.Contains(line);
@@ -49,6 +50,7 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         PlayerLoop.Print = Console.WriteLine;
+        File.WriteAllLines("/tmp/printed-" + GetType().Name + ".txt", Printed);
         Directory.Delete(Data, true);
     }
 }
