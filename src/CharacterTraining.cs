@@ -66,7 +66,7 @@ public class CharacterTraining : MonoBehaviour
 			case "_voice_3":
 				if (!Training._isLose)
 				{
-					_trainingManager.SendMessage("_playCharacter", 3);
+					_trainingManager.SendMessage("_playCharacter", (byte)3);
 				}
 				other.GetComponent<BoxCollider2D>().gameObject.SetActive(false);
 				break;
@@ -83,7 +83,7 @@ public class CharacterTraining : MonoBehaviour
 
 	private void OnMouseDown()
 	{
-		// Muting the mouth is allowed only once tutorial step 2 has been checked.
+		// Muting the mouth is allowed only once tutorial step 3 has been checked.
 		if (Training._isPlaying && _trainingManager.GetComponent<Training>()._stepChecked[2])
 		{
 			if (Training._charMute)

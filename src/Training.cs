@@ -165,6 +165,7 @@ public class Training : MonoBehaviour
     public void _setStep3Off()
     {
         _isPlaying = true;
+        _stepChecked[2] = true;
     }
     public void _setStep4Off()
     {

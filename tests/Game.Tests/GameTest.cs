@@ -18,7 +18,9 @@ public abstract class GameTest : IDisposable
     {
         PlayerLoop.Print = Printed.Add;
         PlayerLoop.Reachability = NetworkReachability.NotReachable;
-        Manager._isInGame = false;
+        Manager._isInGame = Manager._isLose = false;
+        Training._numberOfRestart = 0;
+        Training._isEnded = false;
     }
 
     /// <summary>Launches with these prefs kept from an earlier run.</summary>
