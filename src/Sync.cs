@@ -1295,8 +1295,7 @@ public class Sync : MonoBehaviour
             }
             else
             {
-                _netDay -= _localDay;
-                if (_netDay >= 3)
+                if ((byte)(_netDay - _localDay) >= 3)
                 {
                     _isLongTime = true;
                 }

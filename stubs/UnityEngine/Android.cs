@@ -1,6 +1,7 @@
 // Stand-in for Unity's Android bridge (AndroidJavaClass, AndroidJavaObject) as far as a share intent
 // uses it: the intent keeps its action, type and extras, and startActivity on the current activity
-// prints the chooser's title, the subject and the text, as the share sheet shows them.
+// prints the chooser's title, the subject and the text, as the share sheet shows them; the sheet
+// covers the app, which loses its focus until the host gives it back.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,6 +28,7 @@ namespace UnityEngine
             PlayerLoop.Print($"share sheet: {chooser._values["title"]}");
             PlayerLoop.Print($"share subject: {intent._values["android.intent.extra.SUBJECT"]}");
             PlayerLoop.Print($"share text: {intent._values["android.intent.extra.TEXT"]}");
+            PlayerLoop._broadcast("OnApplicationFocus", false);
         }
 
         public T GetStatic<T>(string fieldName) => fieldName == "currentActivity"

@@ -151,20 +151,28 @@ namespace UnityEngine
             Frame();
         }
 
-        public static void Focus(bool focus) => _broadcast("OnApplicationFocus", focus);
-        public static void Pause(bool pause) => _broadcast("OnApplicationPause", pause);
+        public static void Focus(bool focus)
+        {
+            _broadcast("OnApplicationFocus", focus);
+            Frame();
+        }
+
+        public static void Pause(bool pause)
+        {
+            _broadcast("OnApplicationPause", pause);
+            Frame();
+        }
 
         /// <summary>Sends OnApplicationQuit and ends the run.</summary>
         public static void Quit()
         {
-            foreach (var mb in _behaviours().ToList()) _callback(mb, "OnApplicationQuit");
+            _broadcast("OnApplicationQuit");
             QuitRequested = true;
         }
 
-        static void _broadcast(string message, params object[] args)
+        internal static void _broadcast(string message, params object[] args)
         {
             foreach (var mb in _behaviours().ToList()) _callback(mb, message, args);
-            Frame();
         }
 
         /// <summary>Calls a method on each behaviour of an object, as a UI button or an animation event does.</summary>

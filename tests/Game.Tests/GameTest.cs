@@ -2,13 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A run of the game in its own data folder, driven by the start's typed commands.</summary>
+/// <summary>
+/// A run of the game in its own data folder, driven by the start's typed commands; the game's static
+/// fields start from their defaults, as in a new process.
+/// </summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly List<string> Printed = new List<string>();
@@ -18,9 +22,8 @@ public abstract class GameTest : IDisposable
     {
         PlayerLoop.Print = Printed.Add;
         PlayerLoop.Reachability = NetworkReachability.NotReachable;
-        Manager._isInGame = Manager._isLose = false;
-        Training._numberOfRestart = 0;
-        Training._isEnded = false;
+        foreach (var f in typeof(Manager).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
+            if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
     }
 
     /// <summary>Launches with these prefs kept from an earlier run.</summary>
@@ -49,10 +52,9 @@ public abstract class GameTest : IDisposable
     protected static int Count(string name) => PlayerLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Count(t => t.name == name);
     protected bool Said(string line) => Printed.Contains(line);
 
-    public void Dispose()
+    public virtual void Dispose()
     {
         PlayerLoop.Print = Console.WriteLine;
-        File.WriteAllLines("/tmp/printed-" + GetType().Name + ".txt", Printed);
         Directory.Delete(Data, true);
     }
 }

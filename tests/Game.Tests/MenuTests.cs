@@ -79,7 +79,7 @@ public class MenuTests : GameTest
         Assert.False(Obj("aud_click").GetComponent<AudioSource>().enabled);
         Assert.False(Obj("jerk_hello").GetComponent<AudioSource>().enabled);
         Printed.Clear();
-        Run("press ButtonManager _playButtonAudio", "tap 03", "wait 8");
+        Run("press ButtonManager _playButtonAudio", "press ButtonManager _charAnimToDown", "tap 03", "wait 8");
         Assert.DoesNotContain(Printed, l => l.StartsWith("play "));
 
         Launch(null);
