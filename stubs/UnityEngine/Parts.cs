@@ -109,7 +109,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => _parameters[name] = value;
         public void SetInteger(string name, int value) => _parameters[name] = value;
         public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && (bool)v;
-        public int GetInteger(string name) => _parameters.TryGetValue(name, out var v) ? (int)v : 0;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
     }
 
