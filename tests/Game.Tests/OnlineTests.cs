@@ -42,7 +42,7 @@ public class OnlineTests : GameTest
         if (paid) Ask("send_pay", "phone", phone);
     }
 
-    string[] Data(string phone) => Ask("get_data", "phone", phone).Split('^');
+    string[] ServerData(string phone) => Ask("get_data", "phone", phone).Split('^');
     void Relaunch(string prefs)
     {
         Manager._isInGame = Manager._isOnlineMode = false;
@@ -102,7 +102,7 @@ public class OnlineTests : GameTest
         Assert.True(Shown("panel_registered_ok"));
         Assert.Equal((120, 30, 1, Me, 4), (PlayerPrefs.GetInt("MaxScore"), PlayerPrefs.GetInt("Coin"), PlayerPrefs.GetInt("Pay"),
             PlayerPrefs.GetString("RefCode"), PlayerPrefs.GetInt("LoginCount")));
-        Assert.Equal("4", Data(Me)[5]);
+        Assert.Equal("4", ServerData(Me)[5]);
     }
 
     [Fact]
@@ -116,7 +116,7 @@ public class OnlineTests : GameTest
         Run("type inp_last_name Rad", "press Sync _register", "wait 0.1");
         Assert.True(Shown("panel_registered_ok") && !Shown("panel_register"));
         Assert.Equal("1", PlayerPrefs.GetString("N"));
-        Assert.Equal("0", Data("09125555555")[5]);
+        Assert.Equal("0", ServerData("09125555555")[5]);
     }
 
     [Fact]
@@ -140,10 +140,10 @@ public class OnlineTests : GameTest
         Player(Me, "Mina", 0, true);
         Relaunch(LoggedIn.Replace("PAY", "1"));
         Run("wait 4.5", "press ButtonManager _startObjs", "tap 02", "wait 0.5", "move Character 2 0", "touch Character Lose_R", "wait 0.1");
-        Assert.Equal("5", Data(Me)[1]);
+        Assert.Equal("5", ServerData(Me)[1]);
         PlayerPrefs.SetInt("Coin", 44);
         Run("wait 8.1");
-        Assert.Equal("44", Data(Me)[2]);
+        Assert.Equal("44", ServerData(Me)[2]);
     }
 
     [Fact]
@@ -231,7 +231,7 @@ public class OnlineTests : GameTest
             Run("type txt_invite_person_panel " + code, "press Sync _sendInviteInPanel", "wait 0.1");
             Assert.Contains(message, TextOf("message_text"));
         }
-        Assert.Equal("1", Data("09121111111")[3]);
+        Assert.Equal("1", ServerData("09121111111")[3]);
         Run("type txt_invite_person", "press Sync _sendInviteInRegister", "wait 0.1");
         Assert.Contains("کد دعوت معرف", TextOf("message_text"));
     }
@@ -243,15 +243,15 @@ public class OnlineTests : GameTest
         Relaunch(LoggedIn.Replace("PAY", "0"));
         Run("wait 0.1", "press Sync _pay");
         Assert.True(Shown("pay_failed") && Obj("pay_failed_box").GetComponent<Animator>().GetBool("open"));
-        Assert.Equal("0", Data(Me)[4]);
+        Assert.Equal("0", ServerData(Me)[4]);
 
         Obj("Pay").GetComponent<TestPay>()._buyResultOK();
         Run("wait 0.2");
-        Assert.Equal("1", Data(Me)[4]);
+        Assert.Equal("1", ServerData(Me)[4]);
         Assert.Equal(1, PlayerPrefs.GetInt("Pay"));
         Assert.True(Shown("pay_success"));
         Assert.Equal(13, PlayerPrefs.GetInt("Coin"));
-        Assert.Equal("13", Data(Me)[2]);
+        Assert.Equal("13", ServerData(Me)[2]);
 
         Run("press Sync _resultPay false", "wait 0.1");
         Assert.Equal("خطا در پرداخت", TextOf("message_text"));
