@@ -94,7 +94,6 @@ namespace UnityEngine
                 {
                     WaitForSeconds _ => Time.time >= c.until - 1e-4f,
                     WaitUntil w => w._predicate(),
-                    Coroutine other => other.done,
                     _ => true
                 };
                 if (ready) _advance(c);
