@@ -24,9 +24,7 @@ public class ButtonManager : MonoBehaviour
 		_voiceJerk = _charVoices[1].GetComponentsInChildren<AudioSource>();
 		_voiceMazandarani = _charVoices[2].GetComponentsInChildren<AudioSource>();
 		_skyBackground.material.SetFloat("_GrayscaleAmount", 0);
-		// The loop stops one short, so the last entry in _imgGameUIs is never switched to
-		// grayscale here or in _blackAndWhiteLose.
-		for (int i = 0; i < _imgGameUIs.Length - 1; i++)
+		for (int i = 0; i < _imgGameUIs.Length; i++)
 		{
 			_imgGameUIs[i].material.SetFloat("_GrayscaleAmount", 0);
 		}
@@ -80,7 +78,7 @@ public class ButtonManager : MonoBehaviour
 		if (_value)
 		{
 			_skyBackground.material.SetFloat("_GrayscaleAmount", 1);
-			for (int i = 0; i < _imgGameUIs.Length - 1; i++)
+			for (int i = 0; i < _imgGameUIs.Length; i++)
 			{
 				_imgGameUIs[i].material.SetFloat("_GrayscaleAmount", 1);
 			}
@@ -88,7 +86,7 @@ public class ButtonManager : MonoBehaviour
 		else
 		{
 			_skyBackground.material.SetFloat("_GrayscaleAmount", 0);
-			for (int i = 0; i < _imgGameUIs.Length - 1; i++)
+			for (int i = 0; i < _imgGameUIs.Length; i++)
 			{
 				_imgGameUIs[i].material.SetFloat("_GrayscaleAmount", 0);
 
@@ -217,7 +215,7 @@ public class ButtonManager : MonoBehaviour
 
 	public void _blackWhite()
 	{
-
+		_blackAndWhiteLose(false);
 	}
 
 	public void _charAnimToDown()

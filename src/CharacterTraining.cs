@@ -38,12 +38,15 @@ public class CharacterTraining : MonoBehaviour
 			_trainingManager.SendMessage("_IE_Lose");
 		}
 
-		// Each step trigger is deactivated after use so it fires only once; Step2 fires even after
-		// a lose, the others don't.
+		// Each step trigger is deactivated after use so it fires only once; none fires after a
+		// lose.
 		switch (other.name)
 		{
 			case "Step2":
-				_trainingManager.SendMessage("_IE_Step2");
+				if (!Training._isLose)
+				{
+					_trainingManager.SendMessage("_IE_Step2");
+				}
 				other.GetComponent<BoxCollider2D>().gameObject.SetActive(false);
 				break;
 

@@ -177,8 +177,8 @@ public class GentlemanVoice : MonoBehaviour
 
                 int _ranIndex = UnityEngine.Random.Range(0, _voiceLose.Length);
 
-                // This stop pass does not include the lose clips, so the selected lose clip may
-                // still be playing and the Play below is then skipped.
+                // This second pass also stops the lose clips, so the selected clip always starts
+                // fresh.
                 _cutVoiceAndAnim();
                 if (!_voiceLose[_ranIndex].isPlaying)
                 {
@@ -378,6 +378,10 @@ public class GentlemanVoice : MonoBehaviour
         for (int i = 0; i < _voiceHello2.Length; i++)
         {
             _voiceHello2[i].Stop();
+        }
+        for (int i = 0; i < _voiceLose.Length; i++)
+        {
+            _voiceLose[i].Stop();
         }
         for (int i = 0; i < _voiceNewRecord.Length; i++)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Same behaviour as GentlemanVoice with its own clip groups and animators; the lose check here
-/// does not require Character._isLosing, and _cutVoiceAndAnim also stops the lose clips.
+/// does not require Character._isLosing.
 /// </summary>
 public class JerkVoice : MonoBehaviour
 {

@@ -183,7 +183,7 @@ public class Load : MonoBehaviour
         }
         else
         {
-            Manager._colorSwitch = Random.Range(0, Manager._colorPacks.Length - 1);
+            Manager._colorSwitch = Random.Range(0, Manager._colorPacks.Length);
         }
     }
     void Update()
@@ -247,7 +247,7 @@ public class Load : MonoBehaviour
         {
             PlayerPrefs.SetFloat("CP_X", _character.transform.position.x);
             PlayerPrefs.SetFloat("CP_Y", _character.transform.position.y);
-            PlayerPrefs.SetInt("tempScore", Manager._score);
+            PlayerPrefs.SetInt("tempScore", Manager._beforeScore);
             PlayerPrefs.Save();
 
             // The list for each group starts with the group itself, followed by every Transform
@@ -281,17 +281,23 @@ public class Load : MonoBehaviour
         }
     }
     /// <summary>
-    /// This runs on both pause and resume.
+    /// This runs on both pause and resume; after a loss the save is skipped, as on quit.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
     {
-        _SaveGame();
+        if(Manager._isLose == false)
+        {
+            _SaveGame();
+        }
     }
     /// <summary>
-    /// This runs on both focus gain and focus loss.
+    /// This runs on both focus gain and focus loss; after a loss the save is skipped, as on quit.
     /// </summary>
     void OnApplicationFocus(bool focusStatus)
     {
-        _SaveGame();
+        if(Manager._isLose == false)
+        {
+            _SaveGame();
+        }
     }
 }

@@ -217,9 +217,8 @@ public class Manager : MonoBehaviour
         _tmpDefaultDiamondRate = 7000;
         _dangerCreated = false;
         _coinDiamondCreated = false;
-        // The upper bound is exclusive, so the starting background is never the last sprite in the
-        // array.
-        _backgroundSwitch = Random.Range(0, _backGroundSprites.Length - 1);
+        // The upper bound is exclusive, so any sprite in the array can be the starting background.
+        _backgroundSwitch = Random.Range(0, _backGroundSprites.Length);
         GameObject.FindGameObjectWithTag("background").GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
         if (_loadedFromSaveScore) {
             _score = PlayerPrefs.GetInt("tempScore");
@@ -600,9 +599,9 @@ public class Manager : MonoBehaviour
     public void _startWaitVoice ()
     {
         _clickCount = 0;
-        // The waiting coroutine gets a count of 1 while _clickCount is 0. So after 7 seconds the
-        // wait voice plays only if exactly one click was counted in that time.
-        StartCoroutine(_IE_CountToClickForPlayWaitAnim(_clickCount + 1));
+        // The waiting coroutine gets the count of 0, so after 7 seconds the wait voice plays only
+        // if no click was counted in that time.
+        StartCoroutine(_IE_CountToClickForPlayWaitAnim(_clickCount));
     }
     public void _stopWaitVoice ()
     {
@@ -662,8 +661,8 @@ public class Manager : MonoBehaviour
         _sync.SendMessage("_deletePSS");
         _panelPause.SetActive(true);
         _isPause = true;
-        // The time scale is set to 0 after 0.35 seconds, which lets the pause panel animate first.
-        // An unpause within that window is overridden when the coroutine ends.
+        // The time scale is set to 0 after 0.35 seconds, which lets the pause panel animate first,
+        // and only if the game is still paused then.
         StartCoroutine(_IE_SetTimeScale());
         _disableShapes(false);
         _character.GetComponent<SpriteRenderer>().enabled = false;
@@ -822,13 +821,14 @@ public class Manager : MonoBehaviour
         _audDangerEFX.Play();
         _panelX2.SetActive(true);
         _isX2 = true;
-        // Each activation refills the bar and starts another _IE_X2. An activation during a
-        // running timer leaves two coroutines draining the same bar.
+        // Each activation refills the bar and restarts _IE_X2, so an activation during a running
+        // timer gives the full time again.
         if (_imgX2Progress.fillAmount != 1) {
             _imgX2Progress.fillAmount = 1;
         }
         _lastX2Score = _score;
-        StartCoroutine(_IE_X2());
+        StopCoroutine("_IE_X2");
+        StartCoroutine("_IE_X2");
         _x2Anim.SetBool("open", true);
     }
     public void _setCreateX2Off ()
@@ -854,8 +854,8 @@ public class Manager : MonoBehaviour
     }
     public void _playBubbleRandom ()
     {
-        // The upper bound is exclusive, so the last bubble prefab is never spawned.
-        Instantiate(_Bubbles[Random.Range(0, _Bubbles.Length - 1)], transform.position, transform.rotation);
+        // The upper bound is exclusive, so any bubble prefab can be spawned.
+        Instantiate(_Bubbles[Random.Range(0, _Bubbles.Length)], transform.position, transform.rotation);
     }
     ///********** coroutines:
     IEnumerator _IE_SetDC ()
@@ -921,13 +921,13 @@ public class Manager : MonoBehaviour
         // The message box must have a child with a BoxCollider2D; its Animator and Text are driven
         // here. The text is cleared 0.1 seconds after closing, so the closing animation still
         // shows it.
-        var _objMessageBoxChild = _messageBoxPanel.GetComponentInChildren<BoxCollider2D>().gameObject;
+        var _objMessageBoxChild = _messageBoxPanel.GetComponentInChildren<BoxCollider2D>(true).gameObject;
         _objMessageBoxChild.GetComponent<Animator>().SetBool("open", _ToOpen);
-        _objMessageBoxChild.GetComponentInChildren<Text>().text = _messageText;
+        _objMessageBoxChild.GetComponentInChildren<Text>(true).text = _messageText;
         if (!_ToOpen) {
             yield return new WaitForSeconds(0.1f);
             _messageText = "";
-            if (_btnInviteMessageBox.activeInHierarchy) {
+            if (_btnInviteMessageBox.activeSelf) {
                 _btnInviteMessageBox.SetActive(false);
             }
         }
@@ -935,7 +935,9 @@ public class Manager : MonoBehaviour
 	IEnumerator _IE_SetTimeScale ()
     {
         yield return new WaitForSeconds(.35f);
-        Time.timeScale = 0f;
+        if (_isPause) {
+            Time.timeScale = 0f;
+        }
     }
 	IEnumerator _IE_CountToClickForPlayWaitAnim (uint _tmpLastIndex)
     {
@@ -981,12 +983,8 @@ public class Manager : MonoBehaviour
     IEnumerator _IE_BackgroundSwitchLerp ()
     {
         yield return new WaitForSeconds(Random.Range(10f, 20f));
-        // Starting from the last index, the background wraps to 0 and then adds 1, so index 0 is
-        // never shown again after the first pick.
-        if (_backgroundSwitch == _backGroundSprites.Length - 1) {
-            _backgroundSwitch = 0;
-        }
-        _backgroundSwitch += 1;
+        // The background steps to the next sprite, wrapping to 0 past the last index.
+        _backgroundSwitch = (_backgroundSwitch + 1) % _backGroundSprites.Length;
         GameObject _currentBack = GameObject.FindGameObjectWithTag("background");
         GameObject _tmpObj = Instantiate(_preBack, _camera.transform.position, Quaternion.identity);
         _tmpObj.transform.SetParent(_camera.transform);
@@ -1004,18 +1002,15 @@ public class Manager : MonoBehaviour
     }
     public void _backgroundChange ()
     {
-        if (_backgroundSwitch == _backGroundSprites.Length - 1) {
-            _backgroundSwitch = 0;
-        }
-        _backgroundSwitch += 1;
+        _backgroundSwitch = (_backgroundSwitch + 1) % _backGroundSprites.Length;
         GameObject _tmpCurrentBackground = GameObject.FindGameObjectWithTag("background");
         // The current background is untagged first, so a later search by tag finds the new one.
         _tmpCurrentBackground.tag = "Untagged";
         Vector2 _newBackPos = new Vector2(_tmpCurrentBackground.transform.position.x, _tmpCurrentBackground.transform.position.y - 20);
         GameObject _tmpNewBackground = Instantiate(_backgroundChangerPre, _newBackPos, Quaternion.identity);
         _tmpNewBackground.GetComponentInChildren<BoxCollider2D>().gameObject.GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
-        // The index is raised twice, once for each sprite; the second step wraps to 0 past the
-        // last index.
+        // The index is raised twice, once for each sprite; each step wraps to 0 past the last
+        // index.
         _backgroundSwitch = (_backgroundSwitch + 1) % _backGroundSprites.Length;
         _tmpNewBackground.GetComponentInChildren<CircleCollider2D>().gameObject.GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
         GameObject _lCrashedB1 = GameObject.Find("passage_1");

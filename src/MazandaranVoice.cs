@@ -163,7 +163,7 @@ public class MazandaranVoice : MonoBehaviour
         if (!_losing && !Manager._isLose && Character._isLosing && Character._isTalking)
         {
             
-            // Stops all other groups and resets the controller before the lose animation is set.
+            // Stops every group and resets the controller before the lose animation is set.
             _cutVoiceAndAnim();
 
             _charAnim.runtimeAnimatorController = _jerkAnims[1].runtimeAnimatorController;
@@ -343,8 +343,8 @@ public class MazandaranVoice : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops every group except _voiceLose, so a lose line keeps playing through this call.
-    /// Afterwards the neutral controller is shown.
+    /// Stops every group, _voiceLose included, so a lose line does not keep playing through this
+    /// call. Afterwards the neutral controller is shown.
     /// </summary>
     public void _cutVoiceAndAnim() {
         for (int i = 0; i < _voiceHello1.Length; i++)
@@ -354,6 +354,10 @@ public class MazandaranVoice : MonoBehaviour
         for (int i = 0; i < _voiceHello2.Length; i++)
         {
             _voiceHello2[i].Stop();
+        }
+        for (int i = 0; i < _voiceLose.Length; i++)
+        {
+            _voiceLose[i].Stop();
         }
         for (int i = 0; i < _voiceNewRecord.Length; i++)
         {

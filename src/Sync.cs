@@ -99,8 +99,8 @@ public class Sync : MonoBehaviour
 
     private bool _inviteInRegister;
 
-    private byte _netMonth;
-    private byte _netDay;
+    private static byte _netMonth;
+    private static byte _netDay;
 
     private byte _localMonth;
     private byte _localDay;
@@ -417,6 +417,7 @@ public class Sync : MonoBehaviour
             if (_www.downloadHandler.text != "")
             {
                 PlayerPrefs.SetString("P", _txtPhone.text);
+                PlayerPrefs.SetString("N", "1");
                 PlayerPrefs.Save();
                 StartCoroutine(_IE_GetData(true, false));
                 _panelOTP.SetActive(false);
@@ -476,7 +477,7 @@ public class Sync : MonoBehaviour
                 _btnCloseAccount.SetActive(true);
 
                 PlayerPrefs.SetInt("LoginCount", 0);
-                PlayerPrefs.SetString("P", _txtPhone.text);
+                PlayerPrefs.SetString("P", _txtPhone.text.Length > 0 ? _txtPhone.text : PlayerPrefs.GetString("P"));
                 PlayerPrefs.SetString("N", "1");
                 PlayerPrefs.Save();
 
@@ -1282,6 +1283,8 @@ public class Sync : MonoBehaviour
             }
             else
             {
+                _localMonth = _netMonth;
+                _localDay = _netDay;
                 PlayerPrefs.SetInt("localMonth", _netMonth);
                 PlayerPrefs.SetInt("localDay", _netDay);
                 PlayerPrefs.Save();

@@ -95,6 +95,8 @@ namespace UnityEngine
         public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => _components.FirstOrDefault(type.IsInstanceOfType);
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+        public T GetComponentInChildren<T>(bool includeInactive) =>
+            _subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g._components.OfType<T>()).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() =>
             _subtree().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<T>()).ToArray();

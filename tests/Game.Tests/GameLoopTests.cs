@@ -23,6 +23,16 @@ public class GameLoopTests : GameTest
         Assert.True(Shown("panel_game"));
         Assert.False(Shown("panel_menu"));
         Assert.True(Manager._isPlaying && Manager._isGameRunning);
+
+        var firsts = Enumerable.Range(1, 8).Select(seed =>
+        {
+            Launch(seed: seed);
+            Run("wait 0.1");
+            var pack = GameObject.FindGameObjectWithTag("ptt").GetComponentInChildren<SpriteRenderer>().sprite;
+            return (Obj("background").GetComponent<SpriteRenderer>().sprite.name, Manager._colorPacks.ToList().FindIndex(p => p.Contains(pack)));
+        }).ToList();
+        Assert.Contains(firsts, f => f.Item1 == "background_4");
+        Assert.Contains(firsts, f => f.Item2 == 5);
     }
 
     [Fact]
@@ -42,6 +52,8 @@ public class GameLoopTests : GameTest
         Manager._isX2 = true;
         Run("tap 04", "wait 0.5");
         Assert.Equal("15", TextOf("txt_score"));
+        Run("tap 05", "tap 06", "tap 07", "tap 08");
+        Assert.True(Count("bubble_2") > 0);
     }
 
     [Fact]
@@ -59,7 +71,9 @@ public class GameLoopTests : GameTest
         Assert.True(Count("ps_explosion") == 1);
         Run("wait 1");
         Assert.True(Obj("img_x2_progress").GetComponent<UnityEngine.UI.Image>().fillAmount < 0.9f);
-        Run("wait 7.5");
+        Run("press Manager _x2Start", "wait 7.5");
+        Assert.True(Manager._isX2);
+        Run("wait 1");
         Assert.False(Manager._isX2);
     }
 
@@ -114,6 +128,9 @@ public class GameLoopTests : GameTest
         Assert.True(Said("play aud_lose"));
         Assert.True(Shown("panel_lose"));
         Assert.Equal(1, Obj("sky").GetComponent<SpriteRenderer>().material.GetFloat("_GrayscaleAmount"));
+        Assert.Equal(1, Obj("img_ui_3").GetComponent<UnityEngine.UI.Image>().material.GetFloat("_GrayscaleAmount"));
+        Run("focus false", "focus true", "pause true");
+        Assert.DoesNotContain(Printed, l => l.StartsWith("exception"));
         Assert.Equal("1", TextOf("txt_need_coin"));
         Assert.False(ES3.KeyExists("buildingsList_1"));
 

@@ -27,10 +27,10 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Launches with these prefs kept from an earlier run.</summary>
-    protected void Launch(string prefs = "{\"Training\":1}")
+    protected void Launch(string prefs = "{\"Training\":1}", int seed = 1)
     {
         if (prefs != null) File.WriteAllText(Path.Combine(Data, "playerprefs.json"), prefs);
-        Commands.Launch(Data, 1);
+        Commands.Launch(Data, seed);
     }
 
     /// <summary>Launches into Main and starts a run offline.</summary>

@@ -64,6 +64,8 @@ public class MenuTests : GameTest
 
         Run("press Manager _unPause");
         Assert.Equal(1, Time.timeScale);
+        Run("press Manager _pause", "press Manager _unPause", "wait 0.5");
+        Assert.Equal(1, Time.timeScale);
         Assert.True(Obj("03").GetComponent<SpriteRenderer>().enabled && Obj("Character").GetComponent<SpriteRenderer>().enabled);
     }
 
@@ -145,21 +147,24 @@ public class MenuTests : GameTest
         Run("press ButtonManager _Restart", "wait 0.1");
         Assert.True(Said("play gentleman_in_day") || Said("play gentleman_hello"));
         Assert.False(Said("play gentleman_in_night"));
+        Run("wait 7.5");
+        Assert.True(Said("play gentleman_wait"));
     }
 
     [Fact]
     public void BackgroundsChangeOnTimeAndOnTheWayDown()
     {
         StartRun();
+        Manager._backgroundSwitch = 3;
         Run("wait 21");
-        Assert.Equal(1, Count("background_fade"));
+        Assert.Equal("background_1", Obj("background_fade").GetComponent<SpriteRenderer>().sprite.name);
         Assert.True(Obj("background").GetComponent<Animator>().GetBool("off"));
 
-        Manager._backgroundSwitch = 2;
+        Manager._backgroundSwitch = 3;
         Run("move Character 0 -15", "wait 3");
         var changers = PlayerLoop.Roots.Where(r => r.name == "background_changer").ToList();
         Assert.Equal(2, changers.Count);
-        Assert.Equal("background_1", changers[1].transform.GetChild(1).GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(new[] { "background_1", "background_2" }, changers[1].transform.Cast<Transform>().Select(t => t.GetComponent<SpriteRenderer>().sprite.name));
         Assert.Equal(Color.white, Obj("passage_1").GetComponent<SpriteRenderer>().color);
         Assert.DoesNotContain(Printed, l => l.StartsWith("exception"));
     }
@@ -171,8 +176,9 @@ public class MenuTests : GameTest
         Run("press Manager _MessageText hello", "press Manager _MessageInvite true", "press Manager _MessageBox true");
         Assert.True(Shown("message_box") && Shown("btn_invite_message_box"));
         Assert.Equal("hello", TextOf("message_text"));
-        Run("press Manager _messageBuyOK paid");
+        Run("press Manager _MessageBox false", "wait 0.2", "press Manager _messageBuyOK paid");
         Assert.Equal("paid", TextOf("message_text"));
+        Assert.False(Shown("btn_invite_message_box"));
 
         Run("press ButtonManager _info https://info.example", "press ButtonManager _playLeaderBoardAud");
         Assert.True(Said("open https://info.example") && Said("play aud_leader_board"));

@@ -103,6 +103,8 @@ public class OnlineTests : GameTest
         Assert.Equal((120, 30, 1, Me, 4), (PlayerPrefs.GetInt("MaxScore"), PlayerPrefs.GetInt("Coin"), PlayerPrefs.GetInt("Pay"),
             PlayerPrefs.GetString("RefCode"), PlayerPrefs.GetInt("LoginCount")));
         Assert.Equal("4", ServerData(Me)[5]);
+        Relaunch(null);
+        Assert.True(Manager._isLogin);
     }
 
     [Fact]
@@ -111,11 +113,11 @@ public class OnlineTests : GameTest
         Relaunch("{\"Training\":1,\"P\":\"09125555555\"}");
         Run("wait 0.1", "press Sync _checkNameUser");
         Assert.True(Shown("panel_register"));
-        Run("type txt_phone 09125555555", "type inp_name Sara", "press Sync _register", "wait 0.1");
+        Run("type inp_name Sara", "press Sync _register", "wait 0.1");
         Assert.Contains("نام", TextOf("message_text"));
         Run("type inp_last_name Rad", "press Sync _register", "wait 0.1");
         Assert.True(Shown("panel_registered_ok") && !Shown("panel_register"));
-        Assert.Equal("1", PlayerPrefs.GetString("N"));
+        Assert.Equal(("09125555555", "1"), (PlayerPrefs.GetString("P"), PlayerPrefs.GetString("N")));
         Assert.Equal("0", ServerData("09125555555")[5]);
     }
 
@@ -197,13 +199,15 @@ public class OnlineTests : GameTest
         Run("wait 2.2");
         Assert.Equal(14, Sync._nowHour);
         Assert.True(Sync._isLongTime);
-        Run("press Sync _setLocalDayFromNet");
-        Assert.Equal(10, PlayerPrefs.GetInt("localDay"));
         Run("press ButtonManager _Restart", "wait 0.1");
         Assert.True(Said("play gentleman_long_time"));
         Assert.False(Sync._isLongTime);
+        Assert.Equal((12, 10), (PlayerPrefs.GetInt("localMonth"), PlayerPrefs.GetInt("localDay")));
 
         Relaunch("{\"Training\":1,\"localMonth\":12,\"localDay\":9}");
+        Run("wait 2.2");
+        Assert.False(Sync._isLongTime);
+        Relaunch("{\"Training\":1}");
         Run("wait 2.2");
         Assert.False(Sync._isLongTime);
     }

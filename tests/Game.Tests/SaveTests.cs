@@ -8,9 +8,9 @@ public class SaveTests : GameTest
     public void FocusPauseQuitAndSpaceSaveTheRun()
     {
         StartRun();
-        Run("tap 02", "wait 0.5", "touch spawn_cheker check_spawn", "wait 0.1", "focus false");
+        Run("tap 02", "tap 03", "tap 04", "touch spawn_cheker check_spawn", "wait 0.1", "focus false");
         Assert.True(ES3.KeyExists("buildingsList_1") && ES3.KeyExists("buildingsList_2"));
-        Assert.Equal(5, PlayerPrefs.GetInt("tempScore"));
+        Assert.Equal(15, PlayerPrefs.GetInt("tempScore"));
         Assert.Equal(7000, PlayerPrefs.GetInt("DiamondRate"));
         Assert.Equal(Obj("Character").transform.position.y, PlayerPrefs.GetFloat("CP_Y"));
         foreach (var save in new[] { "focus true", "pause true", "key Space" })

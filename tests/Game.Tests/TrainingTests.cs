@@ -88,9 +88,9 @@ public class TrainingTests : GameTest
         Run("wait 0.6");
         Assert.True(Said("scene Training") && !Said("play training_voice_0"));
 
-        Run("move Character 2.5 0", "wait 0.1", "touch Character Step3", "wait 1.1");
+        Run("move Character 2.5 0", "wait 0.1", "touch Character Step2", "touch Character Step3", "wait 1.1");
         Assert.True(Training._isLose);
-        Assert.False(Said("play training_voice_2"));
+        Assert.False(Said("play training_voice_1") || Said("play training_voice_2"));
     }
 
     [Fact]
