@@ -28,6 +28,11 @@ public static class Commands
             case "click": PlayerLoop.Click(); break;
             case "key": PlayerLoop.Key(Enum.Parse<KeyCode>(words[1])); break;
             case "press":
+                if (words[2] == "_buyResultOK" || words[2] == "_IE_SendPay")
+                {
+                    PlayerLoop.Print("only the store answers a purchase");
+                    break;
+                }
                 string value = words.Length > 3 ? Rest(3) : null;
                 if (!PlayerLoop.Press(Find(words[1]), words[2], t => Convert(value, t))) PlayerLoop.Print($"no {words[2]} on {words[1]}");
                 break;

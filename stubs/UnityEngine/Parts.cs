@@ -1,7 +1,8 @@
 // Stand-in for Unity's components and yield instructions. Not rebuilt, plain: physics parts hold their
-// values (nothing falls, contacts come from the host), renderers, particles and animators hold their
-// values, an AudioSource prints `play NAME` and plays until Stop or the end of that frame, and an
-// Animator with no clips is always in its `idle` state.
+// values (nothing falls, contacts come from the host, and a trigger box with a size reports what comes
+// within it), renderers, particles and animators hold their values, an AudioSource prints `play NAME`
+// and plays until Stop or the end of that frame, and an Animator with no clips is always in its `idle`
+// state.
 using System;
 using System.Collections.Generic;
 
@@ -58,7 +59,10 @@ namespace UnityEngine
         public bool isTrigger;
     }
 
-    public class BoxCollider2D : Collider2D { }
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size;
+    }
     public class CircleCollider2D : Collider2D { }
     public class CapsuleCollider2D : Collider2D { }
     public class PolygonCollider2D : Collider2D { }

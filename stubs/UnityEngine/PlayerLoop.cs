@@ -13,6 +13,7 @@ namespace UnityEngine
     internal class Scene
     {
         public readonly List<GameObject> roots = new List<GameObject>();
+        public readonly HashSet<(BoxCollider2D, GameObject)> inside = new HashSet<(BoxCollider2D, GameObject)>();
     }
 
     public sealed class Coroutine
@@ -86,6 +87,7 @@ namespace UnityEngine
             }
             foreach (var mb in _behaviours().Where(b => b.enabled && b._started).ToList())
                 if (mb._gameObject._live && mb.enabled) _callback(mb, "Update");
+            _overlaps();
             foreach (var c in _coroutines.ToList())
             {
                 if (c.done || c.frame == _frame) continue;
@@ -143,11 +145,29 @@ namespace UnityEngine
 
         public static void Contact(GameObject a, GameObject b)
         {
+            _contact(a, b);
+            Frame();
+        }
+
+        static void _contact(GameObject a, GameObject b)
+        {
             foreach (var (self, other) in new[] { (a, b), (b, a) })
                 if (self._live)
                     foreach (var mb in self._components.OfType<MonoBehaviour>().ToList())
                         _callback(mb, "OnTriggerEnter2D", other.GetComponent<Collider2D>());
-            Frame();
+        }
+
+        /// <summary>A trigger box with a size reports, as physics would, each object with a collider once it comes within the box, and again after it has left.</summary>
+        static void _overlaps()
+        {
+            var live = _live().ToList();
+            foreach (var box in live.SelectMany(g => g._components.OfType<BoxCollider2D>()).Where(b => b.isTrigger && b.enabled && b.size.x > 0).ToList())
+                foreach (var other in live.Where(g => g != box.gameObject && g.GetComponent<Collider2D>() != null))
+                {
+                    Vector2 d = other.transform.position - box.transform.position;
+                    if (Math.Abs(d.x) > box.size.x / 2 || Math.Abs(d.y) > box.size.y / 2) _scene.inside.Remove((box, other));
+                    else if (_scene.inside.Add((box, other))) _contact(box.gameObject, other);
+                }
         }
 
         public static void Focus(bool focus)

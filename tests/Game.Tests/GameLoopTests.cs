@@ -61,9 +61,10 @@ public class GameLoopTests : GameTest
     {
         StartRun();
         Manager._beforeScore = Manager._score = 45;
-        Run("tap 02", "wait 0.1");
+        Run("tap 01", "wait 0.1");
         var danger = Obj("01_danger");
         Assert.Equal("danger", danger.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.True(danger.transform.position.y < Obj("camera").transform.position.y - 5);
 
         Run("tap 01_danger");
         Assert.True(Manager._isX2);
@@ -103,6 +104,8 @@ public class GameLoopTests : GameTest
         var groups = GameObject.FindGameObjectsWithTag("group_1");
         Assert.Equal(2, groups.Length);
         Assert.Equal(-10, groups[1].transform.position.y, 3);
+        Run("touch Character point_to_spawn", "touch spawn_cheker check_spawn", "wait 0.1");
+        Assert.Equal(-20, GameObject.FindGameObjectsWithTag("group_1")[2].transform.position.y, 3);
 
         var packs = GameObject.FindGameObjectsWithTag("ptt").Select(p => p.GetComponentInChildren<SpriteRenderer>().sprite)
             .Select(s => Manager._colorPacks.ToList().FindIndex(pack => pack.Contains(s))).ToArray();
@@ -111,7 +114,7 @@ public class GameLoopTests : GameTest
 
         foreach (var block in groups[0].GetComponentsInChildren<Blocks>()) Object.Destroy(block.gameObject);
         Run("wait 0.1");
-        Assert.Single(GameObject.FindGameObjectsWithTag("group_1"));
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("group_1").Length);
 
         var entered = GameObject.FindGameObjectsWithTag("ptt")[0];
         Run("touch Character ptt", "move Character 0 -25", "wait 0.1");

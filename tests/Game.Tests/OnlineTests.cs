@@ -247,7 +247,10 @@ public class OnlineTests : GameTest
         Relaunch(LoggedIn.Replace("PAY", "0"));
         Run("wait 0.1", "press Sync _pay");
         Assert.True(Shown("pay_failed") && Obj("pay_failed_box").GetComponent<Animator>().GetBool("open"));
+        Run("press Pay _buyResultOK", "press Sync _IE_SendPay", "wait 0.2");
+        Assert.True(Said("only the store answers a purchase"));
         Assert.Equal("0", ServerData(Me)[4]);
+        Assert.Equal(0, PlayerPrefs.GetInt("Pay"));
 
         Obj("Pay").GetComponent<TestPay>()._buyResultOK();
         Run("wait 0.2");
