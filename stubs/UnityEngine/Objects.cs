@@ -94,8 +94,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => _components.FirstOrDefault(type.IsInstanceOfType);
-        public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
-        public T GetComponentInChildren<T>(bool includeInactive) =>
+        public T GetComponentInChildren<T>(bool includeInactive = false) =>
             _subtree().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g._components.OfType<T>()).FirstOrDefault();
 
         public T[] GetComponentsInChildren<T>() =>

@@ -62,8 +62,6 @@ namespace UnityEngine
             Time.timeScale = 1;
             Time.time = 0;
             QuitRequested = false;
-            _coroutines.Clear();
-            _destroys.Clear();
             _load(0);
         }
 
