@@ -499,6 +499,7 @@ public class Sync : MonoBehaviour
         _form.AddField("STATUS", "leader_board_score");
         _RefreshLeaderBoards();
         _playerScoreCount = 0;
+        _yScorePosSort = 75f;
 
         UnityWebRequest _www = UnityWebRequest.Post(_URL, _form);
 
@@ -590,6 +591,7 @@ public class Sync : MonoBehaviour
 
         _form.AddField("STATUS", "leader_board_invite");
         _RefreshLeaderBoards();
+        _yInvitePosSort = 75f;
 
         UnityWebRequest _www = UnityWebRequest.Post(_URL, _form);
 
@@ -914,6 +916,9 @@ public class Sync : MonoBehaviour
         if (_www.isNetworkError)
         {
             Debug.Log(_www.error);        
+            _imgLoading.SetActive(false);
+            _panelLogin.SetActive(true);
+            _loginBTNClose.SetActive(true);
         }
         else
         {
@@ -1298,7 +1303,7 @@ public class Sync : MonoBehaviour
             }
             else
             {
-                if ((byte)(_netDay - _localDay) >= 3)
+                if ((_netMonth - _localMonth) * 30 + _netDay - _localDay >= 3)
                 {
                     _isLongTime = true;
                 }
@@ -1345,7 +1350,7 @@ public class Sync : MonoBehaviour
                     _manager.SendMessage("_MessageBox", true);
                     _btnSetRefferal.GetComponent<Button>().enabled = false;
 
-                    PlayerPrefs.SetString("Person", _txtInvitePhonePerson.text);
+                    PlayerPrefs.SetString("Person", _inviteInRegister ? _txtInvitePhonePerson.text : _txtInvitePhonePersonInPanel.text);
                     PlayerPrefs.Save();
                 }
                 else if (_result == "-2")
@@ -1392,7 +1397,7 @@ public class Sync : MonoBehaviour
 
         while (!_www.isDone)
         {
-            _imgLoadingProgress.fillAmount = _www.uploadProgress / 1f;
+            _imgLoadingProgress.fillAmount = _www.downloadProgress / 1f;
             yield return null;
         }
         _imgLoadingProgress.fillAmount = 1f;

@@ -46,7 +46,7 @@ public class TestPay : MonoBehaviour
 
         else
         {
-            byte _tempCoin = byte.Parse(_www.downloadHandler.text);
+            int.TryParse(_www.downloadHandler.text, out int _tempCoin);
             PlayerPrefs.SetInt("Coin", PlayerPrefs.GetInt("Coin") + _tempCoin);
             PlayerPrefs.Save();
 
@@ -61,7 +61,9 @@ public class TestPay : MonoBehaviour
             UnityWebRequest _www1 = UnityWebRequest.Post(_URL, _form1);
 
             yield return _www1.Send();
+            _www1.Dispose();
         }
+        _www.Dispose();
 
     }
 }

@@ -23,7 +23,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly string _url;
@@ -32,7 +32,7 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public string error { get; private set; }
-        public float uploadProgress => isDone ? 1 : 0;
+        public float downloadProgress => isDone ? 1 : 0;
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
         UnityWebRequest(string url, WWWForm form) { _url = url; _form = form; }
@@ -41,6 +41,8 @@ namespace UnityEngine.Networking
 
         [Obsolete("Use SendWebRequest")]
         public UnityWebRequestAsyncOperation Send() => SendWebRequest();
+
+        public void Dispose() { }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
         {

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Specialized;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -83,7 +88,9 @@ public class OnlineTests : GameTest
     public void LoginByPhoneAndCode()
     {
         Relaunch("{\"Training\":1}");
-        Run("wait 0.1", "type txt_phone 0912", "press Sync _checkAccount", "wait 0.1");
+        Run("wait 0.1", "type txt_phone 09124444444", "offline", "press Sync _checkAccount", "wait 0.1", "online");
+        Assert.True(Shown("panel_login") && Shown("login_btn_close") && !Shown("img_loading"));
+        Run("type txt_phone 0912", "press Sync _checkAccount", "wait 0.1");
         Assert.Contains("شماره", TextOf("message_text"));
         Run("type txt_phone 09124444444", "press Sync _checkAccount", "wait 0.1");
         Assert.True(Shown("panel_otp"));
@@ -163,11 +170,16 @@ public class OnlineTests : GameTest
         Assert.Equal(new[] { "", "0912", "", "2222", "Bob B" }, rows[1]);
         Assert.Equal("rank_1", Obj("content_score").transform.GetChild(0).GetComponentInChildren<CircleCollider2D>().GetComponent<Image>().sprite.name);
         Assert.Equal(new[] { "3", "", Me, "", "Mina M" }, Obj("show_self_score").GetComponentsInChildren<Text>().Take(5).Select(t => t.text));
+        Run("press Sync _showLeaderBoard", "wait 0.1");
+        Assert.Equal(-50, Obj("content_score").transform.GetChild(0).localPosition.y);
 
         Run("press Sync _showInviteLeaderBoard", "wait 0.1");
         Assert.Equal(new[] { "1", "", Me, "", "Mina M" }, Obj("show_self_invite").GetComponentsInChildren<Text>().Take(5).Select(t => t.text));
         Assert.Equal("rank_1", Obj("show_self_invite_rank_image").GetComponent<Image>().sprite.name);
         Assert.Equal(2, Obj("content_invite").transform.childCount);
+        float first = Obj("content_invite").transform.GetChild(0).localPosition.y;
+        Run("press Sync _showInviteLeaderBoard", "wait 0.1");
+        Assert.Equal(first, Obj("content_invite").transform.GetChild(0).localPosition.y);
     }
 
     [Fact]
@@ -207,6 +219,12 @@ public class OnlineTests : GameTest
         Relaunch("{\"Training\":1,\"localMonth\":12,\"localDay\":9}");
         Run("wait 2.2");
         Assert.False(Sync._isLongTime);
+        Relaunch("{\"Training\":1,\"localMonth\":12,\"localDay\":11}");
+        Run("wait 2.2");
+        Assert.False(Sync._isLongTime);
+        Relaunch("{\"Training\":1,\"localMonth\":11,\"localDay\":9}");
+        Run("wait 2.2");
+        Assert.True(Sync._isLongTime);
         Relaunch("{\"Training\":1}");
         Run("wait 2.2");
         Assert.False(Sync._isLongTime);
@@ -259,6 +277,31 @@ public class OnlineTests : GameTest
         Assert.True(Shown("pay_success"));
         Assert.Equal(13, PlayerPrefs.GetInt("Coin"));
         Assert.Equal("13", ServerData(Me)[2]);
+
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var errorPage = new HttpListener();
+        errorPage.Prefixes.Add($"http://127.0.0.1:{((IPEndPoint)probe.LocalEndpoint).Port}/");
+        probe.Stop();
+        errorPage.Start();
+        int asked = 0;
+        Task.Run(() =>
+        {
+            while (true)
+            {
+                var c = errorPage.GetContext();
+                asked++;
+                c.Response.StatusCode = 500;
+                c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("<html>Internal Server Error</html>"));
+                c.Response.Close();
+            }
+        });
+        typeof(TestPay).GetField("_URL", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Obj("Pay").GetComponent<TestPay>(), errorPage.Prefixes.First());
+        Obj("Pay").GetComponent<TestPay>()._buyResultOK();
+        Run("wait 0.2");
+        errorPage.Close();
+        Assert.Equal((2, 13), (asked, PlayerPrefs.GetInt("Coin")));
+        Assert.DoesNotContain(Printed, l => l.StartsWith("exception"));
 
         Run("press Sync _resultPay false", "wait 0.1");
         Assert.Equal("خطا در پرداخت", TextOf("message_text"));
