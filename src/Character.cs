@@ -104,11 +104,12 @@ public class Character : MonoBehaviour
 	public void _startVoice()
 	{
 		_waitVoiceCounterToPlay = 0;
-		StartCoroutine(_randomVoicesPlay());
+		StartCoroutine("_randomVoicesPlay");
 	}
 
 	public void _stopVoice()
 	{
+		StopCoroutine("_randomVoicesPlay");
 		StopCoroutine("_IE_VoiceTrainingPlay");
 		StopCoroutine("_IE_VoiceOtherPlay");
 		StopCoroutine("_IE_VoiceMarketingPlay");
@@ -220,7 +221,7 @@ public class Character : MonoBehaviour
 	private IEnumerator _randomVoicesPlay()
 	{
 		// Every 6 s one of two voice types is picked at even odds while talking is on; the
-		// coroutine restarts itself, so it loops until the object is destroyed.
+		// coroutine restarts itself by name, so it loops until _stopVoice or the object is destroyed.
 		yield return new WaitForSeconds(6f);
 
 		int _tmpRND = Random.Range(0, 2);
@@ -237,7 +238,7 @@ public class Character : MonoBehaviour
 			}
 		}
 
-		StartCoroutine(_randomVoicesPlay());
+		StartCoroutine("_randomVoicesPlay");
 	}
 
 	private IEnumerator _IE_VoiceTrainingPlay()

@@ -33,16 +33,17 @@ public class Clouds : MonoBehaviour
 
 	public void _randomDir()
 	{
+		// The speed's sign follows the direction, so the cloud comes in from the edge it is sent
+		// to: rightwards from the left edge, leftwards from the right one.
 		if (Random.Range(0, 2) == 0)
 		{
 			_direction = _dir._toLeft;
+			_moveSpeed = Mathf.Abs(_moveSpeed);
 		}
 		else
 		{
 			_direction = _dir._toRight;
-			// Each pick of _toRight negates the speed, so the sign comes from how many such picks
-			// there were, not from the current direction.
-			_moveSpeed *= -1;
+			_moveSpeed = -Mathf.Abs(_moveSpeed);
 		}
 	}
 

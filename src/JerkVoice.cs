@@ -162,9 +162,9 @@ public class JerkVoice : MonoBehaviour
 
                 int _ranIndex = UnityEngine.Random.Range(0, _voiceLose.Length);
 
-                // This second pass also stops the lose clips, so the selected clip always starts
-                // fresh.
-                _cutVoiceAndAnim();
+                // Stopping the selected clip restarts it from the beginning; the lose controller
+                // of _jerkAnims[1] is left as it is.
+                _voiceLose[_ranIndex].Stop();
                 if (!_voiceLose[_ranIndex].isPlaying)
                 {
                     _voiceLose[_ranIndex].Play();
@@ -172,6 +172,9 @@ public class JerkVoice : MonoBehaviour
 
                 _playAnim(_ranIndex);
 
+                // The interrupted line's end coroutine is stopped, so only this line's one clears
+                // the flags.
+                StopAllCoroutines();
                 StartCoroutine(_IE_EndAnimation());
 
                 Character._isLosing = false;

@@ -233,15 +233,16 @@ public class Load : MonoBehaviour
             Debug.Log(Vector2.Distance(_getSpawnChecker.transform.position, _getcheckSpawnPos.transform.position));
         }
         #region Char Positions
-        if(_character.transform.position.x <= 1.7f || _character.transform.position.x >= -1.7f)
+        if(_character.transform.position.x <= 1.7f && _character.transform.position.x >= -1.7f)
         {
-            if(Vector2.Distance(_character.transform.position, _getCamPos.transform.position) > -2.7f)
+            if(Vector2.Distance(_character.transform.position, _getCamPos.transform.position) < 2.7f)
             {
                 _yPosChar = true;
             }
         }
         #endregion
-        // Nothing is written unless the player is not losing and at least 10 shapes exist.
+        // Nothing is written unless the player is not losing, stands within x = ±1.7 and 2.7 units
+        // of the camera, and at least 10 shapes exist.
         // Otherwise the previous save stays as it is.
         if(Character._isLosing == false && _yPosChar == true && _findShapes.Length >= 10)
         {
@@ -263,6 +264,10 @@ public class Load : MonoBehaviour
                 }
                 ES3.Save<List<GameObject>>("buildingsList_" + (i + 1), _buildingList);
                 Debug.Log(i);
+            }
+            for(int i = _findGroup.Length; i < 3; i++)
+            {
+                ES3.DeleteKey("buildingsList_" + (i + 1));
             }
         }
         else

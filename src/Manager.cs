@@ -600,14 +600,14 @@ public class Manager : MonoBehaviour
     {
         _clickCount = 0;
         // The waiting coroutine gets the count of 0, so after 7 seconds the wait voice plays only
-        // if no click was counted in that time.
-        StartCoroutine(_IE_CountToClickForPlayWaitAnim(_clickCount));
+        // if no click was counted in that time. A loop already running is stopped first.
+        StopCoroutine("_IE_CountToClickForPlayWaitAnim");
+        StartCoroutine("_IE_CountToClickForPlayWaitAnim", _clickCount);
     }
     public void _stopWaitVoice ()
     {
         _clickCount = 0;
-        // StopCoroutine with a string only stops coroutines started by name. The coroutines here
-        // are started through the IEnumerator.
+        // The waiting loop is started by name, so this stops it.
         StopCoroutine("_IE_CountToClickForPlayWaitAnim");
     }
     public void _createBlock ()
@@ -949,7 +949,7 @@ public class Manager : MonoBehaviour
                 _voiceManager.SendMessage("_wait");
             }
         }
-        StartCoroutine(_IE_CountToClickForPlayWaitAnim(_clickCount));
+        StartCoroutine("_IE_CountToClickForPlayWaitAnim", _clickCount);
         yield return null;
     }
     IEnumerator _IE_ResumeAfterLose ()

@@ -173,12 +173,15 @@ public class MazandaranVoice : MonoBehaviour
             // restores the saved one.
             _charAnim = _jerkAnims[1];
             int _rand = UnityEngine.Random.Range(0, _voiceLose.Length);
-            _cutVoiceAndAnim();
+            _voiceLose[_rand].Stop();
             if (!_voiceLose[_rand].isPlaying)
             {
                 _voiceLose[_rand].Play();
             }
             _playAnim(_rand);
+            // The interrupted line's end coroutine is stopped, so only this line's one clears the
+            // flags.
+            StopAllCoroutines();
             StartCoroutine(_IE_EndAnimation());
             // Cleared so the same lose signal does not start the line again.
             Character._isLosing = false;

@@ -8,9 +8,9 @@ public class SaveLoad : MonoBehaviour
     [System.Obsolete]
     void Start()
     {
-        // A relative project path is checked on disk. If it is missing, the error panel is shown.
-        string _myPath = "Assets/Temps/eee.prefab";
-        if(System.IO.File.Exists(_myPath))
+        // The prefab is looked up in the Resources folders. If it is missing, the error panel is shown.
+        string _myPath = "Temps/eee";
+        if(Resources.Load(_myPath, typeof(GameObject)) != null)
         {
             Instantiate(Resources.Load(_myPath, typeof(GameObject)), transform.position, transform.rotation);
         }

@@ -171,10 +171,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop._startCoroutine(this, routine, null);
 
-        public Coroutine StartCoroutine(string methodName) =>
-            PlayerLoop._startCoroutine(this, (IEnumerator)PlayerLoop._method(GetType(), methodName).Invoke(this, null), methodName);
+        public Coroutine StartCoroutine(string methodName, object value = null) =>
+            PlayerLoop._startCoroutine(this, (IEnumerator)PlayerLoop._method(GetType(), methodName).Invoke(this, value == null ? null : new[] { value }), methodName);
 
         public void StopCoroutine(string methodName) => PlayerLoop._coroutines.ForEach(c => c.done |= c.owner == this && c.name == methodName);
+
+        public void StopAllCoroutines() => PlayerLoop._coroutines.ForEach(c => c.done |= c.owner == this);
     }
 
     public class Transform : Component, IEnumerable

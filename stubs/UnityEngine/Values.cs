@@ -79,6 +79,7 @@ namespace UnityEngine
     {
         public static int Clamp(int value, int min, int max) => Math.Min(Math.Max(value, min), max);
         public static float Clamp(float value, float min, float max) => Math.Min(Math.Max(value, min), max);
+        public static float Abs(float f) => Math.Abs(f);
     }
 
     public static class Random

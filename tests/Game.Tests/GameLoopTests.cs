@@ -145,9 +145,15 @@ public class GameLoopTests : GameTest
     [Fact]
     public void LeavingTheTowerSendsTheLoseLine()
     {
-        StartRun();
-        Run("wait 2.5", "click", "move Character 2.5 0", "wait 0.1");
-        Assert.True(Said("play gentleman_lose"));
+        foreach (var (character, voice) in new[] { (0, "gentleman"), (1, "jerk"), (2, "mazandarani") })
+        {
+            StartRun("{\"Training\":1,\"CharacterSwitch\":" + character + "}");
+            Printed.Clear();
+            Run("wait 2.5", "click", "press VoiceManager _other", "wait 0.3", "move Character 2.5 0", "wait 0.3");
+            Assert.Equal(1, Printed.Count(l => l == "play " + voice + "_lose"));
+            var loseAnimator = Obj(voice + "_animators").GetComponentsInChildren<Animator>()[4];
+            Assert.Equal("lose", loseAnimator.runtimeAnimatorController.name);
+        }
         var camera = Obj("camera").transform.position;
         Run("wait 1");
         Assert.Equal(camera, Obj("camera").transform.position);

@@ -134,6 +134,11 @@ public class MenuTests : GameTest
         Run("wait 0.5", "tap Character");
         Assert.True(Character._isTalking);
         Assert.Equal("none", talk.runtimeAnimatorController.name);
+
+        Run("press Character _stopVoice");
+        Printed.Clear();
+        Run("click", "wait 2", "click", "wait 2", "click", "wait 2", "click", "wait 2", "click", "wait 2", "click", "wait 2");
+        Assert.DoesNotContain(Printed, l => l == "play mazandarani_training" || l == "play mazandarani_other");
     }
 
     [Fact]

@@ -24,6 +24,12 @@ public class SaveTests : GameTest
         Assert.True(ES3.KeyExists("buildingsList_1"));
         PlayerLoop.QuitRequested = false;
 
+        Run("touch Character point_to_spawn", "touch spawn_cheker check_spawn", "wait 0.1", "key Space");
+        Assert.True(ES3.KeyExists("buildingsList_3"));
+        foreach (var block in GameObject.FindGameObjectsWithTag("group_1")[0].GetComponentsInChildren<Blocks>()) Object.Destroy(block.gameObject);
+        Run("wait 0.1", "key Space");
+        Assert.False(ES3.KeyExists("buildingsList_3"));
+
         ES3.DeleteKey("buildingsList_1");
         foreach (var shape in GameObject.FindGameObjectsWithTag("shape").Skip(9)) Object.Destroy(shape);
         Run("wait 0.1", "key Space");

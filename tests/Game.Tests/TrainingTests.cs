@@ -117,25 +117,15 @@ public class TrainingTests : GameTest
         StartRun();
         Run("press ButtonManager _sceneChange 2", "wait 0.1");
         Assert.Equal("SaveLoad", PlayerLoop.SceneName);
-        Assert.True(Shown("panel_err"));
+        Assert.False(Shown("panel_err"));
+        Assert.Equal(1, Count("eee"));
         Run("key Escape", "wait 0.1");
         Assert.Equal("Main", PlayerLoop.SceneName);
 
-        var cwd = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(Data);
-        try
-        {
-            Directory.CreateDirectory("Assets/Temps");
-            File.WriteAllText("Assets/Temps/eee.prefab", "");
-            File.WriteAllText("MMD.unity", "SaveLoad");
-            Run("press ButtonManager _loadGame", "wait 0.1");
-            Assert.Equal("SaveLoad", PlayerLoop.SceneName);
-            Assert.False(Shown("panel_err"));
-            Assert.Equal(1, Count("eee"));
-        }
-        finally
-        {
-            Directory.SetCurrentDirectory(cwd);
-        }
+        PlayerLoop.Resources.Remove("Temps/eee");
+        File.WriteAllText(Path.Combine(Data, "MMD.unity"), "SaveLoad");
+        Run("press ButtonManager _loadGame", "wait 0.1");
+        Assert.Equal("SaveLoad", PlayerLoop.SceneName);
+        Assert.True(Shown("panel_err"));
     }
 }
