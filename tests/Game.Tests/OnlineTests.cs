@@ -216,18 +216,13 @@ public class OnlineTests : GameTest
         Assert.False(Sync._isLongTime);
         Assert.Equal((12, 10), (PlayerPrefs.GetInt("localMonth"), PlayerPrefs.GetInt("localDay")));
 
-        Relaunch("{\"Training\":1,\"localMonth\":12,\"localDay\":9}");
-        Run("wait 2.2");
-        Assert.False(Sync._isLongTime);
-        Relaunch("{\"Training\":1,\"localMonth\":12,\"localDay\":11}");
-        Run("wait 2.2");
-        Assert.False(Sync._isLongTime);
-        Relaunch("{\"Training\":1,\"localMonth\":11,\"localDay\":9}");
-        Run("wait 2.2");
-        Assert.True(Sync._isLongTime);
-        Relaunch("{\"Training\":1}");
-        Run("wait 2.2");
-        Assert.False(Sync._isLongTime);
+        foreach (var (lastVisit, longTime) in new[] { (",\"localMonth\":12,\"localDay\":9", false),
+            (",\"localMonth\":12,\"localDay\":11", false), (",\"localMonth\":11,\"localDay\":9", true), ("", false) })
+        {
+            Relaunch("{\"Training\":1" + lastVisit + "}");
+            Run("wait 2.2");
+            Assert.Equal(longTime, Sync._isLongTime);
+        }
     }
 
     [Fact]
