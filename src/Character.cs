@@ -46,7 +46,7 @@ public class Character : MonoBehaviour
 			{
 				if (Sync._nowHour >= 21 || Sync._nowHour < 4)
 				{	//Night
-					if (byte.Parse(UnityEngine.Random.Range(0, 2).ToString()) == 0)
+					if (Random.Range(0, 2) == 0)
 					{
 						_voiceManager.SendMessage("_in_night");
 					}
@@ -57,7 +57,7 @@ public class Character : MonoBehaviour
 				}
 				else if (Sync._nowHour >= 4 && Sync._nowHour < 10)
 				{   //Day
-					if (byte.Parse(UnityEngine.Random.Range(0, 2).ToString()) == 0)
+					if (Random.Range(0, 2) == 0)
 					{
 						_voiceManager.SendMessage("_in_day");
 					}

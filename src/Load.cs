@@ -34,7 +34,7 @@ public class Load : MonoBehaviour
             Debug.Log(string.Format("before : {0} - Score : {1}", Manager._beforeScore, Manager._score));
             // This counts 1 to 3 groups. Keys 2 and 3 are checked separately, so the loop reads
             // keys "buildingsList_1" up to "buildingsList_<count>".
-            byte _getLength = (byte)1;
+            byte _getLength = 1;
             if(ES3.KeyExists("buildingsList_2"))
             {
                 _getLength++;
@@ -139,7 +139,7 @@ public class Load : MonoBehaviour
                         case "01_diamond":
                             Debug.Log("Dimanod Found!");
                             _getImageChild[i].sprite = _sprShapes[0];
-                            var _instanceObj = Instantiate(_diamondPrefab, Vector2.zero, Quaternion.identity) as GameObject;
+                            var _instanceObj = Instantiate(_diamondPrefab, Vector2.zero, Quaternion.identity);
                             _instanceObj.transform.SetParent(_getImageChild[i].transform);
                             _instanceObj.transform.position = _getImageChild[i].transform.position;
                             _instanceObj.transform.localScale = new Vector3(1,1,1);

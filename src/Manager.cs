@@ -191,10 +191,8 @@ public class Manager : MonoBehaviour
         for (int i = 0; i < _blockColorPurple.Length; i++) {
             _colorPacks[5][i] = _blockColorPurple[i];
         }
-        // Random.Range(0, n) excludes n, so every group prefab can be chosen. byte.Parse throws if
-        // there are more than 256 groups.
-        byte _tmpSeed = byte.Parse(Random.Range(0, _groupsPTT.Length).ToString());
-        Instantiate(_groupsPTT[_tmpSeed], Vector2.zero, transform.rotation);
+        // Random.Range(0, n) excludes n, so every group prefab can be chosen.
+        Instantiate(_groupsPTT[Random.Range(0, _groupsPTT.Length)], Vector2.zero, transform.rotation);
     }
     void Start ()
     {
@@ -568,7 +566,7 @@ public class Manager : MonoBehaviour
         }else {
             _charSwitch = 0;
         }
-        _menuCharVoiceAnim(sbyte.Parse(_charSwitch.ToString()));
+        _menuCharVoiceAnim((sbyte)_charSwitch);
         _sprPreCharShow.sprite = _preCharSpr[_charSwitch];
         // Turning the preview off and on again restarts its animation for the new sprite.
         _sprPreCharShow.gameObject.SetActive(false);
@@ -872,8 +870,7 @@ public class Manager : MonoBehaviour
     IEnumerator _IE_blocksCreator ()
     {
         if (!_isLose) {
-            byte _tmpSeed = byte.Parse(Random.Range(0, _groupsPTT.Length).ToString());
-            Instantiate(_groupsPTT[_tmpSeed], _insPos, transform.rotation);
+            Instantiate(_groupsPTT[Random.Range(0, _groupsPTT.Length)], _insPos, transform.rotation);
         }else {
             yield break;
         }

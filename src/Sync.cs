@@ -1283,8 +1283,8 @@ public class Sync : MonoBehaviour
 
             if (PlayerPrefs.HasKey("localMonth") && PlayerPrefs.HasKey("localDay"))
             {
-                _localMonth = byte.Parse(PlayerPrefs.GetInt("localMonth").ToString());
-                _localDay = byte.Parse(PlayerPrefs.GetInt("localDay").ToString());
+                _localMonth = (byte)PlayerPrefs.GetInt("localMonth");
+                _localDay = (byte)PlayerPrefs.GetInt("localDay");
             }
             else
             {
@@ -1397,7 +1397,7 @@ public class Sync : MonoBehaviour
 
         while (!_www.isDone)
         {
-            _imgLoadingProgress.fillAmount = _www.downloadProgress / 1f;
+            _imgLoadingProgress.fillAmount = _www.downloadProgress;
             yield return null;
         }
         _imgLoadingProgress.fillAmount = 1f;
