@@ -45,8 +45,7 @@ public class Load : MonoBehaviour
             }
             for(int i2 = 0; i2 < _getLength; i2++)
             {
-                List<GameObject> _buildingList = new List<GameObject>(); 
-                _buildingList = ES3.Load<List<GameObject>>("buildingsList_" + (i2 + 1));
+                List<GameObject> _buildingList = ES3.Load<List<GameObject>>("buildingsList_" + (i2 + 1));
                 
                 // The group just restored carries tag "group_1". Retagging it lets the next pass
                 // find the next one. The first becomes group_3, the second group_2, and the third
@@ -55,9 +54,8 @@ public class Load : MonoBehaviour
                 if(i2 + 1 == 1) _tmpG1.tag = "group_3";
                 if(i2 + 1 == 2) _tmpG1.tag = "group_2";
 
-                var _getGroup = _tmpG1;
-                _getGroup.AddComponent<Group>();
-                var _getImageChild = _getGroup.GetComponentsInChildren<SpriteRenderer>();
+                _tmpG1.AddComponent<Group>();
+                var _getImageChild = _tmpG1.GetComponentsInChildren<SpriteRenderer>();
                 var _getPatternFind = GameObject.FindGameObjectsWithTag("ptt");
                 for(int i = 0; i < _getPatternFind.Length; i++)
                 {

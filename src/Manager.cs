@@ -230,8 +230,7 @@ public class Manager : MonoBehaviour
 
         // The saved diamond rate is kept only while the ES3 key buildingsList_1 exists. Otherwise
         // it is deleted, so the rate starts again from 7000.
-        var _fourthDayExist = ES3.KeyExists("buildingsList_1");
-        if (_fourthDayExist) {
+        if (ES3.KeyExists("buildingsList_1")) {
             _tmpDefaultDiamondRate = PlayerPrefs.GetInt("DiamondRate", _tmpDefaultDiamondRate);
         }else {
             PlayerPrefs.DeleteKey("DiamondRate");
@@ -444,11 +443,10 @@ public class Manager : MonoBehaviour
         // of 400 except 400 itself, so 800, 1200 and so on. Because scores rise in steps of 5 or
         // 10, an exact multiple can be skipped, and then no danger block appears for that
         // multiple.
-        double _scoreTimed2d = _beforeScore;
         GameObject _objDanger = GameObject.Find("01_danger");
         int _rndNumtmp = 0;
-        if (_scoreTimed2d == 50 && !_dangerCreated && _objDanger == null
-         || _beforeScore > 0 && _scoreTimed2d != 400 && _scoreTimed2d % 400 == 0 && !_dangerCreated && _objDanger == null) {
+        if (_beforeScore == 50 && !_dangerCreated && _objDanger == null
+         || _beforeScore > 0 && _beforeScore != 400 && _beforeScore % 400 == 0 && !_dangerCreated && _objDanger == null) {
             // This is set before any block is changed, so the same score cannot make a second
             // danger block on the next frame. _setCreateX2Off clears it one second later.
             _dangerCreated = true;
@@ -506,9 +504,6 @@ public class Manager : MonoBehaviour
         if (_beforeScore > 0 && _beforeScore == _tmpDefaultDiamondRate && !_coinDiamondCreated && _objDiamond == null) {
             _tmpDefaultDiamondRate = _tmpDefaultDiamondRate * 2;
             byte _additionSafeCounter;
-            int _tmpSeedSpr = Random.Range(0, 10);
-            // Random.Range(0, 10) gives 0 to 9, which always parses into a byte.
-            byte _tmpIndex = byte.Parse(_tmpSeedSpr.ToString());
             _additionSafeCounter = 0;
             _coinDiamondCreated = true;
             _rndNumtmp = 0;
@@ -961,8 +956,6 @@ public class Manager : MonoBehaviour
 
     IEnumerator _IE_X2 ()
     {
-        var _objDiamondPos = (Vector2)_DiamondParticles.transform.position;
-
         _audTimerX2.Play();
         // The bar drops by 0.01 every 0.08 seconds, from 1 down to 0.05. That is 95 steps, about
         // 7.6 seconds, plus 0.7 seconds before double score turns off. The WaitForSeconds delays

@@ -521,7 +521,6 @@ public class Sync : MonoBehaviour
 
             string[] _outputSpitedSubNames = _outputSpited[1].Split('$');
 
-            float _rectRight = _contentScore.GetComponent<RectTransform>().rect.right;
             float _rectHigh = _defaultRectContent;
 
             for(int a = 0; a < Mathf.Clamp(_outputSpitedSub.Length - 1, 0, _maxShowPlayerInLeaderBoards); a++)
@@ -613,7 +612,6 @@ public class Sync : MonoBehaviour
 
             string[] _outputSpitedSubNames = _outputSpited[1].Split('$');
 
-            float _rectRight = _contentInvite.GetComponent<RectTransform>().rect.right;
             float _rectHigh = _defaultRectContent;
 
             for (int a = 0; a < Mathf.Clamp(_outputSpitedSub.Length - 1, 0, _maxShowPlayerInLeaderBoards); a++)
