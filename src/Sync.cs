@@ -824,7 +824,6 @@ public class Sync : MonoBehaviour
         {
             string[] _outputTournament = _www.downloadHandler.text.Split('^');
             int _outputTournamentOutput = int.Parse(_outputTournament[0]);
-            string _outputTournamentNoLog = _outputTournament[1];
 
             //set playerCount
 
