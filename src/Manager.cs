@@ -1003,10 +1003,10 @@ public class Manager : MonoBehaviour
         // index.
         _backgroundSwitch = (_backgroundSwitch + 1) % _backGroundSprites.Length;
         _tmpNewBackground.GetComponentInChildren<CircleCollider2D>().gameObject.GetComponent<SpriteRenderer>().sprite = _backGroundSprites[_backgroundSwitch];
-        GameObject _lCrashedB1 = GameObject.Find("passage_1");
-        GameObject _lCrashedB2 = GameObject.Find("passage_2");
-        _lCrashedB1.GetComponent<SpriteRenderer>().color = Color.white;
-        _lCrashedB2.GetComponent<SpriteRenderer>().color = Color.white;
+        GameObject _passage1 = GameObject.Find("passage_1");
+        GameObject _passage2 = GameObject.Find("passage_2");
+        _passage1.GetComponent<SpriteRenderer>().color = Color.white;
+        _passage2.GetComponent<SpriteRenderer>().color = Color.white;
     }
     //***************************************************************************************
     public void _setTrainingOff ()
